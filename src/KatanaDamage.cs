@@ -1,0 +1,55 @@
+using UnityEngine;
+
+public class KatanaDamage : MonoBehaviour
+{
+    public int damage = 10;
+    private KatanaSwing katanaSwing;
+    private EnemyHealth enemyHealth;
+
+    void Start()
+    {
+        katanaSwing = GetComponent<KatanaSwing>();
+    }
+
+    void OnTriggerEnter2D(Collider2D collision)
+    {
+        if (collision.CompareTag("Enemy"))
+        {
+            enemyHealth = collision.GetComponent<EnemyHealth>();
+        }
+        else
+        {
+            return;
+        }
+        
+        if (katanaSwing != null && katanaSwing.isSwinging && enemyHealth != null && enemyHealth != null)
+        {
+            enemyHealth.TakeDamage(damage);
+        }
+    }
+
+    void OnTriggerStay2D(Collider2D collision)
+    {
+        if (collision.CompareTag("Enemy"))
+        {
+            enemyHealth = collision.GetComponent<EnemyHealth>();
+        }
+        else
+        {
+            return;
+        }
+
+        if (katanaSwing != null && katanaSwing.isSwinging && enemyHealth != null && enemyHealth != null)
+        {
+            enemyHealth.TakeDamage(damage);
+        }
+    }
+
+    void OnTriggerExit2D(Collider2D collision)
+    {
+        if (collision.CompareTag("Enemy"))
+        {
+            enemyHealth = null;
+        }
+    }
+}
