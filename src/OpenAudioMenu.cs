@@ -58,6 +58,7 @@ public class OpenAudioMenu : MonoBehaviour
 
     public void ChangeVolume()
     {
+        AudioListener.volume = VolumeSlider.value;
         Save();
     }
 

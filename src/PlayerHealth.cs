@@ -17,6 +17,7 @@ public class PlayerHealth : MonoBehaviour
 
     [Header("Animator")]
     public Animator healthAnimator;
+    public HealthUI healthUI;
 
     public Volume postProcessVolume;
     public float hitVignetteIntensity = 0.4f;
@@ -106,5 +107,9 @@ public class PlayerHealth : MonoBehaviour
     void UpdateHealthAnimator()
     {
         healthAnimator.SetFloat("Health", (float)currentHealth);
+        if (healthUI != null)
+        {
+            healthUI.UpdateHealthUI(currentHealth);
+        }
     }
 }

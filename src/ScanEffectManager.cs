@@ -46,6 +46,11 @@ public class ScanEffectManager : MonoBehaviour
         }
     }
 
+    void Update()
+    {
+        UpdateArrowDirections();
+    }
+
     public void TriggerScanEffect(float time)
     {
         if (canScan)
