@@ -151,6 +151,7 @@ namespace UnityEngine
         public static GameObject FindGameObjectWithTag(string value) =>
             Engine.objects.FirstOrDefault(go => go.activeInHierarchy && go.tag == value);
         public static GameObject FindWithTag(string value) => FindGameObjectWithTag(value);
+        public static GameObject Find(string name) => Engine.objects.FirstOrDefault(go => go.activeInHierarchy && go.name == name);
     }
 
     public class Component : Object

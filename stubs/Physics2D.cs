@@ -93,27 +93,29 @@ namespace UnityEngine
             foreach (Rigidbody2D body in bodies.Where(b => b.bodyType == RigidbodyType2D.Dynamic))
             {
                 body.linearVelocity += gravity * body.gravityScale * step;
-                Move(body, colliders, new Vector2(body.linearVelocity.x * step, 0f));
-                Move(body, colliders, new Vector2(0f, body.linearVelocity.y * step));
+                Move(body, colliders, true, body.linearVelocity.x * step);
+                Move(body, colliders, false, body.linearVelocity.y * step);
             }
             Contacts(colliders);
         }
 
-        // Moves a body along one axis, then pushes it back out of every solid collider it overlaps.
-        static void Move(Rigidbody2D body, List<Collider2D> colliders, Vector2 delta)
+        // Moves a body along one axis, then pushes it back out of every solid collider it now overlaps,
+        // against the way it moved; along x only where it meets the collider's side.
+        static void Move(Rigidbody2D body, List<Collider2D> colliders, bool alongX, float delta)
         {
-            bool alongX = delta.x != 0f;
-            body.transform.position += (Vector3)delta;
+            body.transform.position += alongX ? new Vector3(delta, 0f) : new Vector3(0f, delta);
+            if (delta == 0f) return;
             foreach (Collider2D own in colliders.Where(c => !c.isTrigger && c.attachedRigidbody == body))
             {
                 foreach (Collider2D other in colliders.Where(c => !c.isTrigger && c.attachedRigidbody != body))
                 {
                     Bounds a = own.bounds, b = other.bounds;
-                    if (!Overlap(a, b, -1e-4f)) continue;
-                    Vector2 push = alongX
-                        ? new Vector2(a.center.x < b.center.x ? b.min.x - a.max.x : b.max.x - a.min.x, 0f)
-                        : new Vector2(0f, a.center.y < b.center.y ? b.min.y - a.max.y : b.max.y - a.min.y);
-                    body.transform.position += (Vector3)push;
+                    float depthX = Mathf.Min(a.max.x - b.min.x, b.max.x - a.min.x), depthY = Mathf.Min(a.max.y - b.min.y, b.max.y - a.min.y);
+                    if (!Overlap(a, b, -1e-4f) || (alongX && depthX > depthY)) continue;
+                    Vector3 push = alongX
+                        ? new Vector3(delta > 0f ? b.min.x - a.max.x : b.max.x - a.min.x, 0f)
+                        : new Vector3(0f, delta > 0f ? b.min.y - a.max.y : b.max.y - a.min.y);
+                    body.transform.position += push;
                     body.linearVelocity = alongX ? new Vector2(0f, body.linearVelocity.y) : new Vector2(body.linearVelocity.x, 0f);
                 }
             }
