@@ -1,5 +1,6 @@
 // What the tests share: a fresh engine with one scene made in code, and keys pressed on its keyboard.
 using System;
+using System.IO;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using UnityEngine.Rendering;
@@ -64,6 +65,17 @@ static class Game
         swing.katanaAnimator = katana.AddComponent<Animator>();
         katana.AddComponent<KatanaDamage>();
         return movement;
+    }
+
+    /// <summary>What the game logs while it runs.</summary>
+    public static string Log(Action run)
+    {
+        TextWriter console = Console.Out;
+        var log = new StringWriter();
+        Console.SetOut(log);
+        try { run(); }
+        finally { Console.SetOut(console); }
+        return log.ToString();
     }
 
     /// <summary>Holds a key for some frames, then lets it go.</summary>

@@ -50,4 +50,34 @@ public class ScanTests
         Engine.Frames(300);
         Assert.Empty(player.GetComponentsInChildren<ArrowIndicator>());
     }
+
+    [Fact]
+    public void SlowTimeSlowsToAFifthForItsWindowThenRecharges()
+    {
+        Level();
+        Game.Hold("e");
+        Assert.Equal(0.2f, Time.timeScale);
+        Engine.Frames(76);
+        Assert.Equal(0.2f, Time.timeScale);
+        Engine.Frames(3); // slowCooldown 1.3 s, in unscaled time
+        Assert.Equal(1f, Time.timeScale);
+
+        Game.Hold("e");
+        Assert.Equal(1f, Time.timeScale);
+        Engine.Frames(180); // slowRecharge 3 s
+        Game.Hold("e");
+        Assert.Equal(0.2f, Time.timeScale);
+    }
+
+    [Fact]
+    public void ScanAndSlowTimeExcludeEachOther()
+    {
+        Level();
+        Game.Hold("q");
+        Game.Hold("e");
+        Assert.Equal(1f, Time.timeScale);
+        Engine.Frames(80); // the scan's window is over
+        Game.Hold("e");
+        Assert.Equal(0.2f, Time.timeScale);
+    }
 }
