@@ -48,4 +48,25 @@ public class HealthTests
         health.postProcessVolume.profile.TryGet(out Vignette vignette);
         Assert.InRange(vignette.intensity.value, 0.3f, 0.4f);
     }
+
+    [Fact]
+    public void ASecondHitWithinASecondDoesNothingAndTheLastHitRestartsTheLevelThroughAFade()
+    {
+        Level();
+        TouchTile();
+        TouchTile();
+        Assert.Equal(4, health.getCurrentHealth());
+        for (int i = 0; i < 4; i++)
+        {
+            Engine.Frames(60);
+            TouchTile();
+        }
+        PlayerHealth dead = health;
+        Assert.Equal(0, dead.getCurrentHealth());
+        Engine.Frames(30);
+        Assert.True(dead != null && dead.GetComponent<SceneFader>().changingSceneNow);
+        Engine.Frames(35);
+        Assert.True(dead == null);
+        Assert.Equal(5, health.getCurrentHealth());
+    }
 }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
@@ -74,5 +75,102 @@ public class MenuTests
         Game.Hold("escape");
         Assert.False(audioPanel.activeSelf);
         Assert.True(mainPanel.activeSelf);
+    }
+
+    [Fact]
+    public void WithNothingSelectedAKeySelectsTheOpenPanelsFirstItemEnterClicksAndArrowsMoveASlider()
+    {
+        PlayerPrefs.DeleteAll();
+        MainMenu();
+        int clicks = 0;
+        playButton.onClick.AddListener(() => clicks++);
+        EventSystem.current.SetSelectedGameObject(null);
+        Game.Hold("s");
+        Assert.Same(playButton.gameObject, EventSystem.current.currentSelectedGameObject);
+        Game.Hold("enter");
+        Assert.Equal(1, clicks);
+
+        audioMenu.Pause();
+        EventSystem.current.SetSelectedGameObject(null);
+        Game.Hold("downArrow");
+        Assert.Same(volume.gameObject, EventSystem.current.currentSelectedGameObject);
+        Game.Hold("leftArrow", 6);
+        Assert.Equal(0.5f, volume.value, 2); // 5 per second, for 0.1 s
+    }
+
+    [Fact]
+    public void MuteButtonTogglesAllSoundAndItsIconsAndTheChoiceIsKept()
+    {
+        PlayerPrefs.DeleteAll();
+        MainMenu();
+        muteButton.onClick.Invoke();
+        Assert.True(AudioListener.pause);
+        Assert.False(GameObject.Find("SoundOn").GetComponent<Image>().enabled);
+        Assert.True(GameObject.Find("SoundOff").GetComponent<Image>().enabled);
+
+        AudioListener.pause = false;
+        MainMenu();
+        Assert.True(AudioListener.pause);
+        Assert.True(GameObject.Find("SoundOff").GetComponent<Image>().enabled);
+        muteButton.onClick.Invoke();
+        Assert.False(AudioListener.pause);
+        Assert.Equal(0, PlayerPrefs.GetInt("muted"));
+    }
+
+    [Fact]
+    public void PauseKeyStopsTimeShowsThePanelInUIContextAndResumesRestartsOrGoesHome()
+    {
+        PauseMenu pause = null;
+        Button resume = null;
+        Game.Load("Level 1", () =>
+        {
+            Game.Make("EventSystem").AddComponent<EventSystem>();
+            GameObject panel = Game.Make("PausePanel");
+            pause = Game.Make("PauseMenu").AddComponent<PauseMenu>();
+            pause.pauseMenuUI = panel;
+            pause.firstPauseSelectable = resume = Game.Make("ResumeButton").AddComponent<Button>();
+            resume.transform.SetParent(panel.transform);
+            panel.SetActive(false);
+        });
+        Engine.RegisterScene("MainMenu", () => { });
+        InputSystem_Actions actions = InputManager.Instance.Actions;
+
+        Game.Hold("escape");
+        Assert.Equal(0f, Time.timeScale);
+        Assert.True(pause.pauseMenuUI.activeSelf);
+        Assert.Same(resume.gameObject, EventSystem.current.currentSelectedGameObject);
+        Assert.True(Cursor.visible && Cursor.lockState == CursorLockMode.None);
+        Assert.False(actions.Player.Jump.enabled);
+        Assert.True(actions.UI.Submit.enabled);
+
+        Game.Hold("escape");
+        Assert.Equal(1f, Time.timeScale);
+        Assert.False(pause.pauseMenuUI.activeSelf);
+        Assert.True(actions.Player.Jump.enabled);
+
+        PauseMenu before = pause;
+        pause.DoPause();
+        pause.Restart();
+        Engine.Frame();
+        Assert.True(before == null);
+        Assert.Equal(1f, Time.timeScale);
+        pause.Home();
+        Engine.Frame();
+        Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
+    public void CursorIsShownAndUnlockedAtStartAndAgainFiveSecondsLater()
+    {
+        Cursor.visible = false;
+        Game.Load("MainMenu", () => Game.Make("Cursor").AddComponent<unlockMouse>());
+        Engine.Frame();
+        Assert.True(Cursor.visible);
+        Cursor.visible = false;
+        Cursor.lockState = CursorLockMode.Locked;
+        Engine.Frames(295);
+        Assert.False(Cursor.visible);
+        Engine.Frames(5);
+        Assert.True(Cursor.visible && Cursor.lockState == CursorLockMode.None);
     }
 }
