@@ -60,7 +60,6 @@ namespace UnityEngine.InputSystem
             return map;
         }
 
-        public InputActionMap FindActionMap(string nameOrId) => maps.First(m => m.name == nameOrId);
         public void Enable() => maps.ForEach(m => m.Enable());
         public void Disable() => maps.ForEach(m => m.Disable());
     }
@@ -114,7 +113,7 @@ namespace UnityEngine.InputSystem
 
         static string Key(string path) => path.Substring(path.LastIndexOf('/') + 1);
 
-        internal void Perform() => performed?.Invoke(new CallbackContext(this));
+        internal void Perform() => performed?.Invoke(new CallbackContext());
 
         public TValue ReadValue<TValue>() where TValue : struct
         {
@@ -153,10 +152,6 @@ namespace UnityEngine.InputSystem
             }
         }
 
-        public struct CallbackContext
-        {
-            public InputAction action { get; }
-            internal CallbackContext(InputAction action) { this.action = action; }
-        }
+        public struct CallbackContext { }
     }
 }

@@ -80,7 +80,7 @@ namespace UnityEngine
     public class Renderer : Component
     {
         Material instance;
-        public Material material { get => instance ??= new Material(); set => instance = value; }
+        public Material material => instance ??= new Material();
     }
 
     public class SpriteRenderer : Renderer

@@ -44,8 +44,8 @@ public class ScanTests
         Engine.Frames(15);
         ArrowIndicator arrow = Assert.Single(player.GetComponentsInChildren<ArrowIndicator>());
         Vector3 toEye = new Vector3(6f, 1f, 0f) - arrow.transform.position;
-        Assert.Equal(0f, Vector3.Distance(arrow.transform.rotation * Vector3.up, toEye.normalized), 2);
-        Assert.Equal(2f, Vector3.Distance(arrow.transform.position, player.transform.position), 2);
+        Assert.Equal(0f, Vector2.Distance(arrow.transform.rotation * Vector3.up, toEye.normalized), 2);
+        Assert.Equal(2f, Vector2.Distance(arrow.transform.position, player.transform.position), 2);
 
         Engine.Frames(300);
         Assert.Empty(player.GetComponentsInChildren<ArrowIndicator>());
