@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 public class KatanaDamage : MonoBehaviour
@@ -5,10 +6,19 @@ public class KatanaDamage : MonoBehaviour
     public int damage = 10;
     private KatanaSwing katanaSwing;
     private EnemyHealth enemyHealth;
+    private HashSet<EnemyHealth> hitThisSwing = new HashSet<EnemyHealth>();
 
     void Start()
     {
         katanaSwing = GetComponent<KatanaSwing>();
+    }
+
+    void Update()
+    {
+        if (katanaSwing != null && !katanaSwing.isSwinging)
+        {
+            hitThisSwing.Clear();
+        }
     }
 
     void OnTriggerEnter2D(Collider2D collision)
@@ -22,7 +32,7 @@ public class KatanaDamage : MonoBehaviour
             return;
         }
         
-        if (katanaSwing != null && katanaSwing.isSwinging && enemyHealth != null && enemyHealth != null)
+        if (katanaSwing != null && katanaSwing.isSwinging && enemyHealth != null && hitThisSwing.Add(enemyHealth))
         {
             enemyHealth.TakeDamage(damage);
         }
@@ -39,7 +49,7 @@ public class KatanaDamage : MonoBehaviour
             return;
         }
 
-        if (katanaSwing != null && katanaSwing.isSwinging && enemyHealth != null && enemyHealth != null)
+        if (katanaSwing != null && katanaSwing.isSwinging && enemyHealth != null && hitThisSwing.Add(enemyHealth))
         {
             enemyHealth.TakeDamage(damage);
         }

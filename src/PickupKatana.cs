@@ -44,6 +44,7 @@ public class PickupKatana : MonoBehaviour
         }
         if (hasKatana)
         {
+            isInRange = true;
             Pickup();
         }
     }

@@ -49,8 +49,8 @@ public class PlayerMovement : MonoBehaviour
     private float coyoteTimeCounter;
     private float wallCoyoteTimeCounter;
     /// <summary>
-    /// Counts down while a press is buffered and goes back to 0.2 only when the buffer expires;
-    /// consuming a jump leaves whatever time remained.
+    /// Counts down while a press is buffered and goes back to 0.2 on each new press and when the
+    /// buffer expires.
     /// </summary>
     private float jumpBufferTime = 0.2f;
     private bool jumpBuffered = false;
@@ -93,6 +93,7 @@ public class PlayerMovement : MonoBehaviour
     private ScanEffectManager scanEffectManager;
     private GameObject lastWallJumpedFrom = null;
     private GameObject currentWall = null;
+    private Collider2D currentGround = null;
     private bool isOnTheSameWall = false;
     private PlayerHealth playerHealth;
     private AudioLoopController audioLoopController;
@@ -375,6 +376,7 @@ public class PlayerMovement : MonoBehaviour
         if (playerActions.Jump.triggered)
         {
             jumpBuffered = true;
+            jumpBufferTime = 0.2f;
         }
 
         if (jumpBuffered)
@@ -453,7 +455,7 @@ public class PlayerMovement : MonoBehaviour
 
                 jumpSound.Play();
 
-                rb.linearVelocity = new Vector2(wallDirection * wallJumpForce, jumpForce);
+                rb.linearVelocity = new Vector2(-wallDirection * wallJumpForce, jumpForce);
                 jumpBuffered = false;
 
                 // Clearing contact and wall coyote time stops a following frame from wall-jumping
@@ -468,6 +470,7 @@ public class PlayerMovement : MonoBehaviour
                 rb.linearVelocity = new Vector2(rb.linearVelocity.x, jumpForce);
                 jumpBuffered = false;
                 isGrounded = false;
+                coyoteTimeCounter = 0f;
                 jumpSound.Play();
             }
             // Double Jump in air
@@ -550,12 +553,13 @@ public class PlayerMovement : MonoBehaviour
     // Coyote-Time-Fix
     private void OnCollisionEnter2D(Collision2D collision)
     {
-        // Only Ground-tagged EdgeCollider2D contacts count as landing, while OnCollisionExit2D
-        // clears isGrounded for any Ground-tagged collider.
+        // Only Ground-tagged EdgeCollider2D contacts count as landing, and OnCollisionExit2D
+        // clears isGrounded only when the player leaves the last one landed on.
         if (collision.collider.CompareTag("Ground") && collision.collider is EdgeCollider2D)
         {
             isOnTheSameWall = false;
             isGrounded = true;
+            currentGround = collision.collider;
             hasDoubleJumped = false;
             lastWallJumpedFrom = null;
         }
@@ -599,7 +603,7 @@ public class PlayerMovement : MonoBehaviour
 
     void OnCollisionExit2D(Collision2D collision)
     {
-        if (collision.collider.CompareTag("Ground"))
+        if (collision.collider.CompareTag("Ground") && collision.collider == currentGround)
             isGrounded = false;
 
         if (collision.collider.CompareTag("Wall"))

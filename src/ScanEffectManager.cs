@@ -38,7 +38,7 @@ public class ScanEffectManager : MonoBehaviour
     void Start()
     {
         shockwaveManager = shockwave.GetComponent<ShockWaveManager>();
-        player = GameObject.FindGameObjectWithTag("Player").transform;
+        player = GameObject.FindGameObjectWithTag("Player")?.transform;
 
         if (player == null)
         {

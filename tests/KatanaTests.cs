@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using Xunit;
 
@@ -42,8 +43,10 @@ public class KatanaTests
             enemy.AddComponent<EnemyHealth>();
         });
         Assert.DoesNotContain("Enemy Health", Game.Log(() => Engine.Frames(30)));
-        Assert.Contains("Enemy Health: 90", Game.Log(() => Game.Hold("j", 20)));
-        for (int i = 0; i < 5 && enemy != null; i++) Game.Hold("j", 20);
+        string swing = Game.Log(() => Game.Hold("j", 20));
+        Assert.Contains("Enemy Health: 90", swing);
+        Assert.DoesNotContain("Enemy Health: 80", swing); // one hit a swing
+        for (int i = 0; i < 9 && enemy != null; i++) Game.Hold("j", 20);
         Assert.True(enemy == null);
     }
 
@@ -52,7 +55,7 @@ public class KatanaTests
     {
         PlayerMovement player = null;
         PickupKatana pickup = null;
-        Game.Load("Level 1", () =>
+        Action level = () =>
         {
             Game.Ground(0f);
             player = Game.Player(0f, 0.5f);
@@ -60,7 +63,8 @@ public class KatanaTests
             pickup.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
             pickup.changeObjective = Game.Make("Objective").AddComponent<ChangeObjective>();
             pickup.changeObjective.objectiveText = pickup.gameObject.AddComponent<TMPro.TextMeshProUGUI>();
-        });
+        };
+        Game.Load("Level 1", level);
         Engine.Frames(5);
         Game.Hold("f");
         Assert.False(PickupKatana.hasKatana);
@@ -74,9 +78,11 @@ public class KatanaTests
         Assert.False(pickup.gameObject.activeSelf);
         Assert.True(player.animator.GetBool("Pickup"));
 
-        Game.Load("Level 2", () => Game.Player(0f, 0.5f));
+        Game.Load("Level 2", level);
         PickupKatana.hasKatana = false;
         Engine.Frame();
         Assert.True(PickupKatana.hasKatana);
+        Assert.False(pickup.gameObject.activeSelf); // taken out of range too
+        Assert.Equal("Explore...", pickup.changeObjective.objectiveText.text);
     }
 }

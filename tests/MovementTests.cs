@@ -85,7 +85,7 @@ public class MovementTests
         Assert.True(player.animator.GetBool("isWallSliding"));
 
         Game.Hold("space");
-        Assert.Equal(new Vector2(-player.wallJumpForce, player.jumpForce), body.linearVelocity);
+        Assert.Equal(new Vector2(player.wallJumpForce, player.jumpForce), body.linearVelocity); // away from the wall
         Keyboard.current.Release("a");
     }
 
@@ -118,6 +118,20 @@ public class MovementTests
         Game.Hold("space"); // pressed just before landing
         Engine.Frames(8);
         Assert.True(body.linearVelocity.y > 0f);
+
+        Engine.Frames(70);
+        for (int i = 0; i < 10; i++) // each press is buffered for the full 0.2 s
+        {
+            Game.Hold("space");
+            Assert.Equal(player.jumpForce, body.linearVelocity.y, 2);
+            Engine.Frames(70);
+        }
+        Game.Hold("space");
+        Engine.Frames(5);
+        Game.Hold("space"); // within coyote time, yet the double jump
+        Engine.Frames(20);
+        Game.Hold("space");
+        Assert.True(body.linearVelocity.y < player.jumpForce - 0.5f);
     }
 
     [Fact]
@@ -155,10 +169,12 @@ public class MovementTests
     public void StepSoundLoopsWhileRunningOnGroundOnly()
     {
         PlayerMovement player = OnGround();
+        Game.Ground(0f).transform.position = new Vector3(200f, 0f, 0f); // meets the first ground at x = 100
+        player.transform.position = new Vector3(99f, 0.5f, 0f);
         AudioSource steps = player.GetComponent<AudioLoopController>().audioSource;
         Keyboard.current.Press("d");
-        Engine.Frames(10);
-        Assert.True(steps.isPlaying && steps.loop);
+        Engine.Frames(30);
+        Assert.True(steps.isPlaying && steps.loop); // still grounded across the seam
         Game.Hold("space", 10);
         Assert.False(steps.isPlaying);
         Keyboard.current.Release("d");
