@@ -93,7 +93,7 @@ public class PlayerMovement : MonoBehaviour
     private ScanEffectManager scanEffectManager;
     private GameObject lastWallJumpedFrom = null;
     private GameObject currentWall = null;
-    private Collider2D currentGround = null;
+    private int groundContacts = 0;
     private bool isOnTheSameWall = false;
     private PlayerHealth playerHealth;
     private AudioLoopController audioLoopController;
@@ -554,12 +554,12 @@ public class PlayerMovement : MonoBehaviour
     private void OnCollisionEnter2D(Collision2D collision)
     {
         // Only Ground-tagged EdgeCollider2D contacts count as landing, and OnCollisionExit2D
-        // clears isGrounded only when the player leaves the last one landed on.
+        // clears isGrounded only when the player leaves the last of them.
         if (collision.collider.CompareTag("Ground") && collision.collider is EdgeCollider2D)
         {
             isOnTheSameWall = false;
             isGrounded = true;
-            currentGround = collision.collider;
+            groundContacts++;
             hasDoubleJumped = false;
             lastWallJumpedFrom = null;
         }
@@ -603,7 +603,7 @@ public class PlayerMovement : MonoBehaviour
 
     void OnCollisionExit2D(Collision2D collision)
     {
-        if (collision.collider.CompareTag("Ground") && collision.collider == currentGround)
+        if (collision.collider.CompareTag("Ground") && collision.collider is EdgeCollider2D && --groundContacts == 0)
             isGrounded = false;
 
         if (collision.collider.CompareTag("Wall"))
