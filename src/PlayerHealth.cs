@@ -106,7 +106,7 @@ public class PlayerHealth : MonoBehaviour
 
     void UpdateHealthAnimator()
     {
-        healthAnimator.SetFloat("Health", (float)currentHealth);
+        healthAnimator.SetFloat("Health", currentHealth);
         if (healthUI != null)
         {
             healthUI.UpdateHealthUI(currentHealth);
