@@ -13,10 +13,10 @@ public class unlockMouse : MonoBehaviour
         Cursor.visible = true;
         Cursor.lockState = CursorLockMode.None;
 
-        StartCoroutine(passiveMe(5));
+        StartCoroutine(UnlockCursorAfter(5));
     }
 
-    private IEnumerator passiveMe(int secs)
+    private IEnumerator UnlockCursorAfter(int secs)
     {
         yield return new WaitForSeconds(secs);
         Cursor.visible = true;
