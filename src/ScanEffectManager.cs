@@ -56,7 +56,7 @@ public class ScanEffectManager : MonoBehaviour
         if (canScan)
         {
             Debug.Log(player.position);
-            shockwaveManager.set_shockWaveTime(time);
+            shockwaveManager.shockWaveTime = time;
             StartCoroutine(DelayedScanEffect());
             canScan = false;
         }

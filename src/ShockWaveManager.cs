@@ -1,7 +1,7 @@
 /*
- * Plays the scan's shockwave on this object's renderer material: set_shockWaveTime moves the
+ * Plays the scan's shockwave on this object's renderer material: setting shockWaveTime moves the
  * wave's distance from the centre from startDistance to endDistance over the given seconds of
- * scaled time, starting again on each call.
+ * scaled time, starting again on each set.
  */
 using System.Collections;
 using UnityEngine;
@@ -20,13 +20,16 @@ public class ShockWaveManager : MonoBehaviour
         material = GetComponent<Renderer>().material;
     }
 
-    public void set_shockWaveTime(float time)
+    public float shockWaveTime
     {
-        if (shockWaveRoutine != null)
+        set
         {
-            StopCoroutine(shockWaveRoutine);
+            if (shockWaveRoutine != null)
+            {
+                StopCoroutine(shockWaveRoutine);
+            }
+            shockWaveRoutine = StartCoroutine(ShockWave(value));
         }
-        shockWaveRoutine = StartCoroutine(ShockWave(time));
     }
 
     private IEnumerator ShockWave(float time)
