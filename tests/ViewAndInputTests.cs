@@ -3,7 +3,7 @@ using UnityEngine.InputSystem;
 using UnityEngine.Rendering.PostProcessing;
 using Xunit;
 
-public class EngineJobTests
+public class ViewAndInputTests
 {
     [Fact]
     public void BackgroundScrollsAtItsSpeed()
