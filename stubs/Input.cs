@@ -115,24 +115,16 @@ namespace UnityEngine.InputSystem
 
         internal void Perform() => performed?.Invoke(new CallbackContext());
 
+        // Only Vector2 is read: the strongest of the action's 2D composites, normalized.
         public TValue ReadValue<TValue>() where TValue : struct
         {
-            object value;
-            if (typeof(TValue) == typeof(Vector2))
+            Vector2 best = Vector2.zero;
+            foreach (Dictionary<string, string> parts in composites)
             {
-                Vector2 best = Vector2.zero;
-                foreach (Dictionary<string, string> parts in composites)
-                {
-                    Vector2 v = new Vector2(Part(parts, "Right") - Part(parts, "Left"), Part(parts, "Up") - Part(parts, "Down"));
-                    if (v.sqrMagnitude > best.sqrMagnitude) best = v;
-                }
-                value = best.normalized;
+                Vector2 v = new Vector2(Part(parts, "Right") - Part(parts, "Left"), Part(parts, "Up") - Part(parts, "Down"));
+                if (v.sqrMagnitude > best.sqrMagnitude) best = v;
             }
-            else
-            {
-                value = enabled && keys.Any(Keyboard.current.IsHeld) ? 1f : 0f;
-            }
-            return (TValue)value;
+            return (TValue)(object)best.normalized;
         }
 
         float Part(Dictionary<string, string> parts, string part) =>
